@@ -175,14 +175,15 @@ public class ScenePlayer {
                 for (int frames = (int)MathF.Round(Number(1) * 60); frames > 0; frames--) EngineHost.Frame(FrameTime);
                 break;
             case "tap":
-                Console.WriteLine(Blocked(words[1]) ?? Tap(words[1]));
+                Console.WriteLine("tap " + words[1] + ": " + (taps.ContainsKey(words[1]) ? Blocked(words[1]) ?? Tap(words[1]) : "nothing to tap there"));
                 break;
             case "touch":
             case "drag":
                 Input.mousePosition = new Vector3(Number(1), Number(2));
                 if (words[0] == "drag") break;
-                Console.WriteLine(Blocked("gameArea") ?? "touch: down");
-                if (Blocked("gameArea") != null) break;
+                string blocked = Blocked("gameArea");
+                Console.WriteLine("touch: " + (blocked ?? "down"));
+                if (blocked != null) break;
                 game.touchDownImage();
                 game.gameAreaTouchDownImage();
                 break;
@@ -214,16 +215,15 @@ public class ScenePlayer {
 
     string Tap(string name) {
         taps[name]();
-        return "tap " + name + ": done";
+        return "done";
     }
 
     /// <summary>Why a tap on the object would reach nothing, or null when it would.</summary>
     string Blocked(string name) {
-        if (!objects.ContainsKey(name) || name != "gameArea" && !taps.ContainsKey(name)) return "tap " + name + ": nothing to tap there";
         GameObject go = objects[name];
-        if (!go.activeInHierarchy) return "tap " + name + ": not shown";
-        if (go.GetComponent<Button>()?.enabled == false) return "tap " + name + ": button disabled";
-        if (go.GetComponent<Image>()?.raycastTarget == false) return "tap " + name + ": takes no taps now";
+        if (!go.activeInHierarchy) return "not shown";
+        if (go.GetComponent<Button>()?.enabled == false) return "button disabled";
+        if (go.GetComponent<Image>()?.raycastTarget == false) return "takes no taps now";
         return null;
     }
 
