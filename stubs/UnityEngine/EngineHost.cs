@@ -27,7 +27,7 @@ namespace UnityEngine {
             Time.unscaledDeltaTime = deltaTime;
             Time.unscaledTime += deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
-            var behaviours = GameObject.all.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken).ToList();
+            var behaviours = GameObject.Live<MonoBehaviour>().Where(b => b.enabled && b.awoken).ToList();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started)) {
                 behaviour.started = true;
                 Send(behaviour, "Start");

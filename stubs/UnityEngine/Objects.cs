@@ -62,6 +62,9 @@ namespace UnityEngine {
             EngineHost.Awaken(this);
         }
 
+        /// <summary>The components of type T on every object active in the hierarchy.</summary>
+        internal static IEnumerable<T> Live<T>() => all.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>());
+
         public static GameObject Find(string name) => all.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 
         public static GameObject CreatePrimitive(PrimitiveType type) {
@@ -160,10 +163,9 @@ namespace UnityEngine {
 
         public Vector3 TransformPoint(Vector3 point) => position + Rotate(Vector3.Scale(lossyScale, point), angle);
 
-        public Vector3 InverseTransformPoint(Vector3 point) {
-            Vector3 local = Rotate(point - position, -angle), scale = lossyScale;
-            return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
-        }
+        public Vector3 InverseTransformPoint(Vector3 point) => Unscale(Rotate(point - position, -angle), lossyScale);
+
+        static Vector3 Unscale(Vector3 v, Vector3 scale) => new Vector3(v.x / scale.x, v.y / scale.y, v.z / scale.z);
 
         internal static Vector3 Rotate(Vector3 v, float degrees) {
             float cos = MathF.Cos(degrees * MathF.PI / 180), sin = MathF.Sin(degrees * MathF.PI / 180);
@@ -180,8 +182,7 @@ namespace UnityEngine {
             if (worldPositionStays) {
                 position = worldPosition;
                 rotation = Quaternion.Euler(0, 0, worldAngle);
-                Vector3 parentScale = newParent?.lossyScale ?? Vector3.one;
-                localScale = new Vector3(scale.x / parentScale.x, scale.y / parentScale.y, scale.z / parentScale.z);
+                localScale = Unscale(scale, newParent?.lossyScale ?? Vector3.one);
             }
         }
     }

@@ -19,13 +19,16 @@ namespace UnityEngine {
     }
 
     public class Collider : Component {
-        internal Vector3 min => transform.position - Half;
-        internal Vector3 max => transform.position + Half;
-        Vector3 Half => new Vector3(MathF.Abs(transform.lossyScale.x), MathF.Abs(transform.lossyScale.y), MathF.Abs(transform.lossyScale.z)) / 2;
+        /// <summary>The world box's corners, from one walk up the parents.</summary>
+        internal (Vector3 min, Vector3 max) Bounds() {
+            Vector3 center = transform.position, scale = transform.lossyScale;
+            Vector3 half = new Vector3(MathF.Abs(scale.x), MathF.Abs(scale.y), MathF.Abs(scale.z)) / 2;
+            return (center - half, center + half);
+        }
 
         /// <summary>Distance along a unit direction to where the ray enters the box.</summary>
         internal bool Intersect(Vector3 origin, Vector3 direction, out float distance) {
-            Vector3 low = min, high = max;
+            var (low, high) = Bounds();
             float near = 0, far = float.MaxValue;
             distance = 0;
             for (int i = 0; i < 3; i++) {
@@ -79,15 +82,13 @@ namespace UnityEngine {
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
             hit = new RaycastHit { distance = maxDistance };
-            foreach (Collider collider in Colliders().Where(c => (layerMask >> c.gameObject.layer & 1) != 0)) {
+            foreach (Collider collider in GameObject.Live<Collider>().Where(c => (layerMask >> c.gameObject.layer & 1) != 0)) {
                 if (collider.Intersect(origin, direction.normalized, out float distance) && distance <= hit.distance) {
                     hit = new RaycastHit { collider = collider, distance = distance };
                 }
             }
             return hit.collider != null;
         }
-
-        static IEnumerable<Collider> Colliders() => GameObject.all.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Collider>());
 
         internal static void Reset() {
             ignoredLayers.Clear();
@@ -99,10 +100,13 @@ namespace UnityEngine {
         /// off and sends both objects OnCollisionEnter.
         /// </summary>
         internal static void Step(float deltaTime) {
-            foreach (Rigidbody body in GameObject.all.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Rigidbody>()).Where(b => !b.isKinematic)) {
+            foreach (Rigidbody body in GameObject.Live<Rigidbody>().Where(b => !b.isKinematic)) {
                 body.transform.position += body.velocity * deltaTime;
             }
-            var boxes = Colliders().Select(c => (collider: c, body: c.GetComponent<Rigidbody>(), min: c.min, max: c.max)).ToList();
+            var boxes = GameObject.Live<Collider>().Select(c => {
+                var (min, max) = c.Bounds();
+                return (collider: c, body: c.GetComponent<Rigidbody>(), min, max);
+            }).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++) {
                 for (int j = i + 1; j < boxes.Count; j++) {
