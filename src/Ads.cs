@@ -51,7 +51,7 @@ public class Ads : UnityEngine.MonoBehaviour {
 		}
 	}
 	void SetAdTime(){
-		nextAdTime = now + adTimeTemp;
+		nextAdTime = (DateTime.UtcNow - startTime).TotalSeconds + adTimeTemp;
 	}
 	public void SetRewardedControl(bool r){
 		rewardedShowed = r;

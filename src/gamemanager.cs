@@ -204,7 +204,7 @@ public class GameManager: MonoBehaviour {
 
             }
             //create new blocks
-            if ((blockCreatingPositions[0].y - lastBlockSet.transform.position.y) > 0.73f) {
+            if (lastBlockSet == null || (blockCreatingPositions[0].y - lastBlockSet.transform.position.y) > 0.73f) {
                 CreateBlocks();
             }
 

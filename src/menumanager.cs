@@ -178,6 +178,7 @@ public class menuManager: MonoBehaviour {
     //no thanks button
     public void NoThanks() {
         secondChancePanel.gameObject.SetActive(false);
+        statsFailPanel.SetActive(true);
         restartText.gameObject.SetActive(true);
         failPanel.GetComponent<Image>().raycastTarget = true;
         rewardedTimer = rewardedTimerTemp;

@@ -77,7 +77,7 @@ public class LTDescr {
     }
 
     internal void tick() {
-        if (target != null && target.destroyed) {
+        if (target is not null && target.destroyed) {
             LeanTween.tweens.Remove(this);
             return;
         }

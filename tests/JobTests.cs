@@ -50,6 +50,13 @@ public class JobTests : PlayTest {
         Assert.Equal(2, Values.stage);
         Assert.Equal(24, Values.rowValue);
         Assert.Single(game.Blocks, block => block.lightningBlock.activeSelf);
+
+        game = ScenePlayer.Game();
+        PlayerPrefs.SetInt("firePowerLevel", 100);
+        Play("tap playButton");
+        Aim();
+        Until(() => !game.Blocks.Any());
+        Until(() => game.Blocks.Any(), 0.1f);
     }
 
     [Fact]
@@ -147,7 +154,7 @@ public class JobTests : PlayTest {
         Lose();
         Assert.Contains("Sure devam.", Play("tap noThanksButton"));
         Assert.False(Open("secondChancePanel"));
-        Assert.True(Open("restartText") && game.Get<Image>("failPanel").raycastTarget);
+        Assert.True(Open("statsFailPanel") && Open("restartText") && game.Get<Image>("failPanel").raycastTarget);
 
         Play("tap failPanel");
         Aim();

@@ -34,6 +34,12 @@ namespace UnityEngine {
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => EngineHost.destroyQueue.Add(obj);
+
+        /// <summary>As in the engine, a destroyed object equals null.</summary>
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object other) => base.Equals(other);
+        public override int GetHashCode() => base.GetHashCode();
     }
 
     public enum PrimitiveType { Cube }
