@@ -214,7 +214,7 @@ namespace UnityEngine {
     public class Camera : Behaviour {
         public float orthographicSize = 5;
 
-        public static Camera main => GameObject.all.Where(go => go.tag == "MainCamera" && go.activeInHierarchy).Select(go => go.GetComponent<Camera>()).FirstOrDefault();
+        public static Camera main => GameObject.Live<Camera>().FirstOrDefault(camera => camera.gameObject.tag == "MainCamera");
 
         public Vector3 ScreenToWorldPoint(Vector3 point) {
             Vector3 center = transform.position;
