@@ -233,14 +233,14 @@ public class GameManager: MonoBehaviour {
         int value = valueManScr.rowValue;
 
         int rowBlockCount = Random.Range(valueManScr.blockDataList[blockSetCounter].min, valueManScr.blockDataList[blockSetCounter].max + 1);
-        int a;
+        int positionIndex;
         RaycastHit hit;
         // create blocks according to row value
         for (int i = 0; i < rowBlockCount; i++) {
             // Picks random slots until one has no block in front of it, so no two blocks share a
             // slot; if rowBlockCount exceeds the free slots this never ends.
-            while (Physics.Raycast(blockCreatingPositions[a = Random.Range(0, blockCreatingPositions.Count)] - new Vector3(0, 0, 9.7f), Vector3.forward, out hit, 1000f, LayerMask.GetMask("block"))) { }
-            GameObject movingBlock = Instantiate(block, blockCreatingPositions[a], transform.rotation);
+            while (Physics.Raycast(blockCreatingPositions[positionIndex = Random.Range(0, blockCreatingPositions.Count)] - new Vector3(0, 0, 9.7f), Vector3.forward, out hit, 1000f, LayerMask.GetMask("block"))) { }
+            GameObject movingBlock = Instantiate(block, blockCreatingPositions[positionIndex], transform.rotation);
 
             // Each block gets about rowValue / count, plus or minus 1; e.g. row 20 with 4 blocks
             // gives 4 to 6. Integer division can make this 0 or negative for small rows.
