@@ -14,7 +14,7 @@ public class TestingIssue : MonoBehaviour {
 		// Both moves target the same object and start paused; A resumes the move to 100, D the
 		// move back to zero.
 		lt = LeanTween.move(gameObject, 100*Vector3.one, 2f);
-		id = lt.id + 0;
+		id = lt.id;
 		LeanTween.pause(id);
 		ff = LeanTween.move(gameObject, Vector3.zero, 2f);
 		fid = ff.id;
@@ -24,7 +24,7 @@ public class TestingIssue : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.A)){
-			LeanTween.resume(id + 0);
+			LeanTween.resume(id);
 		}
 		if(Input.GetKeyDown(KeyCode.D)){
 			LeanTween.resume(fid);
