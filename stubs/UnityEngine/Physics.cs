@@ -73,9 +73,12 @@ namespace UnityEngine {
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+        /// <summary>The pair in one order, so that either order finds it.</summary>
+        static (int, int) LayerPair(int layer1, int layer2) => (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
-            if (ignore) ignoredLayers.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            else ignoredLayers.Remove((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+            if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2));
+            else ignoredLayers.Remove(LayerPair(layer1, layer2));
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
@@ -111,8 +114,7 @@ namespace UnityEngine {
             for (int i = 0; i < boxes.Count; i++) {
                 for (int j = i + 1; j < boxes.Count; j++) {
                     var (a, b) = (boxes[i], boxes[j]);
-                    int layerA = a.collider.gameObject.layer, layerB = b.collider.gameObject.layer;
-                    if (a.body == null && b.body == null || ignoredLayers.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB)))) continue;
+                    if (a.body == null && b.body == null || ignoredLayers.Contains(LayerPair(a.collider.gameObject.layer, b.collider.gameObject.layer))) continue;
                     if (a.max.x <= b.min.x || b.max.x <= a.min.x || a.max.y <= b.min.y || b.max.y <= a.min.y || a.max.z <= b.min.z || b.max.z <= a.min.z) continue;
                     if (!now.Add((a.collider, b.collider)) || touching.Contains((a.collider, b.collider))) continue;
                     Bounce(a.body, a.min, a.max, b.min, b.max);
