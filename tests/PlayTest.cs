@@ -38,11 +38,16 @@ public abstract class PlayTest : IDisposable {
         }
     }
 
-    protected string Play(params string[] commands) {
+    /// <summary>What the action prints.</summary>
+    protected string Printing(Action action) {
         _ = Printed;
-        foreach (string command in commands) game.Run(command);
+        action();
         return Printed;
     }
+
+    protected string Play(params string[] commands) => Printing(() => {
+        foreach (string command in commands) game.Run(command);
+    });
 
     /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
     protected void Until(Func<bool> condition, float seconds = 60) {

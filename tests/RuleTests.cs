@@ -1,16 +1,9 @@
-using System;
 using UnityEngine;
 using System.Linq;
 using Xunit;
 
 /// <summary>The rules the jobs rest on.</summary>
 public class RuleTests : PlayTest {
-    string Printing(Action action) {
-        _ = Printed;
-        action();
-        return Printed;
-    }
-
     [Fact]
     public void InterstitialsWaitForTheFirstTimeThenForNextTimeAfterEachAd() {
         var ads = new Ads(0, 100);
